@@ -61,7 +61,7 @@ public class GameValue {
 	public static int levelNumberInChapter = 9;
 	public static int hintsCoinPrice = 0;
 	public static int chapterUnlockCoinPrice = 0;
-	public static int adsCoinPrize = 0;
+	public static int adsCoinPrize = 250;
 
 	// achievements
 	// chapter id starts from 1, so need 11 element of string

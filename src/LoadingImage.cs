@@ -20,7 +20,7 @@ public class LoadingImage : AnimatorBehaviour
     }
 
     public void LoadingCheck() {
-       
+        StartCoroutine(SomeDelay());
     }
 
 

@@ -32,7 +32,7 @@ namespace UnityEngine {
 
 	/// <summary>The host's side of the player: it registers the build's scenes, runs frames and pauses.</summary>
 	public static class Engine {
-		internal static readonly List<GameObject> objects = new List<GameObject>();
+		public static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static bool building;
 		static readonly Dictionary<(Type, string), MethodInfo> __methods = new Dictionary<(Type, string), MethodInfo>();
@@ -46,6 +46,8 @@ namespace UnityEngine {
 			PlayerPrefs.DeleteAll();
 			PlayerPrefs.path = null;
 			Time.time = 0;
+			Input.Touch(2, 0, 0);
+			Input.EndFrame();
 			paused = false;
 			Application.quitting = false;
 		}
@@ -105,10 +107,23 @@ namespace UnityEngine {
 				__methods[key] = m;
 			}
 			if (m == null) return false;
-			try { m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { args.Length > 0 ? args[0] : null }); }
+			try {
+				var p = m.GetParameters();
+				object arg = args.Length > 0 ? args[0] : null;
+				if (p.Length == 1 && arg is string s && p[0].ParameterType != typeof(string)) arg = Parse(s, p[0].ParameterType);
+				m.Invoke(target, p.Length == 0 ? null : new[] { arg });
+			}
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+			catch (FormatException e) { Debug.LogException(e); }
 			return true;
 		}
+
+		/// <summary>An argument typed by the host: a number, a bool, or the name of an object (or of the object whose
+		/// component the method takes).</summary>
+		static object Parse(string s, Type type) =>
+			type == typeof(int) ? int.Parse(s) : type == typeof(bool) ? bool.Parse(s)
+			: type == typeof(float) ? float.Parse(s, System.Globalization.CultureInfo.InvariantCulture)
+			: type == typeof(GameObject) ? GameObject.Find(s) : GameObject.Find(s)?.GetComponent(type);
 	}
 }
 

@@ -79,6 +79,7 @@ namespace UnityEngine {
 
 		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 		public T GetComponentInParent<T>() {
 			for (Transform t = transform; t != null; t = t.parent)
 				if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent<T>() is T c) return c;

@@ -1,0 +1,6 @@
+using UnityEngine.Purchasing;
+
+public interface StoreManagerListener {
+    void OnPurchaseSuccessInternal(Product p);
+    void OnPurchaseFailedInternal(Product p);
+}

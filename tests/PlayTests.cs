@@ -115,7 +115,9 @@ public class PlayTests {
 		Input.Back();
 		Engine.Frame();
 		Assert.Equal("Double-tap a block to turn it.", text.text);
-		Game.Send(GameValue.gameMenuController, "BackToLevlSelect");
+		Game.Send(GameValue.gameMenuController, "SetBackKeyLevelSelect");
+		Input.Back();
+		Engine.Frame();
 		Assert.True(Game.Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == GameValue.menuMainMenu));
 		Engine.Frame();
 		Assert.Equal("Chapter 1", Game.Get<UnityEngine.UI.Text>("StageTitleText").text);

@@ -62,7 +62,7 @@ public class ServiceTests {
 	}
 
 	[Fact]
-	public void MenuButtonsSignInAndOutShareAPngExitAndPlayTheCinematic() {
+	public void MenuButtonsSignInAndOutShareAPngGoBackExitAndPlayTheCinematic() {
 		Game.Open("MainMenu");
 		Game.Send(Menu, "Logout");
 		Assert.False(PlayGamesPlatform.Instance.signedIn);
@@ -79,6 +79,10 @@ public class ServiceTests {
 		Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(png)[..4]);
 		Assert.True(net.agasper.unitysharingplugin.Sharing.shared[^1].withImage);
 
+		Game.Send(Menu, "SetBackKeyAction", "Base Layer.ChapterSelectToMainMenu");
+		Input.Back();
+		Engine.Frame();
+		Assert.Equal("Base Layer.ChapterSelectToMainMenu", Game.State(Menu, "Base Layer"));
 		Game.Send(Menu, "ExitApp");
 		Assert.True(Application.quitting);
 		Game.Send(Menu, "MainMenuPlayButton");

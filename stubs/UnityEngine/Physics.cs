@@ -58,10 +58,10 @@ namespace UnityEngine {
 
 		/// <summary>The physics pass: OnTriggerEnter, Stay and Exit between triggers and the colliders they overlap.</summary>
 		internal static void Step() {
-			var all = Live().ToList();
+			var bounds = Live().ToDictionary(c => c, c => c.Bounds());
 			var now = new HashSet<(BoxCollider, BoxCollider)>();
-			foreach (var t in all.Where(c => c.isTrigger))
-				foreach (var o in all.Where(o => o != t && !Related(t.transform, o.transform) && Overlap(t.Bounds(), o.Bounds())))
+			foreach (var t in bounds.Keys.Where(c => c.isTrigger))
+				foreach (var o in bounds.Keys.Where(o => o != t && !Related(t.transform, o.transform) && Overlap(bounds[t], bounds[o])))
 					now.Add((t, o));
 			foreach (var pair in now) Send(pair, __touching.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");
 			foreach (var pair in __touching.Where(p => !now.Contains(p) && p.Item1.live && p.Item2.live).ToList()) Send(pair, "OnTriggerExit");

@@ -211,7 +211,7 @@ public class GameController : MonoBehaviour {
 
 							Vector3 dragValue = (adjustedLocalHit - _controller._blockSelected.gameObject.transform.localPosition);
 							dragValue = new Vector3(Mathf.Clamp(dragValue.x, -1, 1), Mathf.Clamp(dragValue.y, -1, 1), Mathf.Clamp(dragValue.z, -1, 1));
-							if(!Mathf.Approximately(dragValue.x, dragValue.z))
+							if(!Mathf.Approximately(Mathf.Abs(dragValue.x), Mathf.Abs(dragValue.z)))
 								_controller._blockSelected.DragTo(dragValue, false);
 						}
                     }

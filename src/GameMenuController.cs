@@ -259,7 +259,7 @@ public class GameMenuController : MenuController {
 		
 		string str = _endLevelCoinText.text;
 		str = str.Replace("XX", bonus.ToString());
-		_endLevelCoinText.text = bonus.ToString();
+		_endLevelCoinText.text = str;
 
 		// StateGameEnd runs only on the next Update, so the solved flag and unlocks are written
 		// after the coins above.

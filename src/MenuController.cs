@@ -356,6 +356,7 @@ public class MenuController : MonoBehaviour, StoreManagerListener {
 
         // The texture is the size of the screen.
         OpenShareDialog(Application.productName, GameValue.shareMessage, Screenshot);
+        Destroy(Screenshot);
     }
 
 }

@@ -95,7 +95,7 @@ public class FlowTests {
 		Game.Open("Level0101");
 		Game.Send(GameValue.gameMenuController, "GUI_CheatLevel");
 		Assert.Equal(1100, PlayerPrefs.GetInt("UmbraCoin"));
-		Assert.Equal("100", Game.Get<Text>("EndLevelCoinText").text);
+		Assert.Equal("+100", Game.Get<Text>("EndLevelCoinText").text);
 		Assert.Equal(1, PlayerPrefs.GetInt("Level0101"));
 		Assert.True(PlayerPrefs.HasKey("Level0102"));
 		Assert.Equal(1, PlayerPrefs.GetInt("LevelCompleted"));

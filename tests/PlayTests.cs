@@ -40,7 +40,8 @@ public class PlayTests {
 		Game.Open("Level0102");
 		var shadow = Game.Get<Renderer>("BlockC");
 		var trigger = Game.Get<InvisibleTrigger>("InvisibleTrigger");
-		Game.Drag("BlockC", 2, -1);
+		Game.Drag("BlockC", 0, -1);
+		Game.Drag("BlockC", 2, 0);
 		Assert.Equal(new Vector3(1.5f, 0.5f, 0.5f), At("BlockC"));
 		Assert.Equal(UnityEngine.Rendering.ShadowCastingMode.Off, shadow.shadowCastingMode);
 		Assert.True(trigger.IsTriggeredAny());
@@ -49,9 +50,17 @@ public class PlayTests {
 		Assert.False(trigger.IsTriggeredAny());
 
 		Game.Get<Block>("InvisibleBlock").Rotate(1, true);
-		Game.Drag("BlockC", -1, 2);
+		Game.Drag("BlockC", -1, 0);
+		Game.Drag("BlockC", 0, 2);
 		Assert.Equal(new Vector3(0.5f, 0.5f, 1.5f), At("BlockC"));
 		Assert.Equal(UnityEngine.Rendering.ShadowCastingMode.On, shadow.shadowCastingMode);
+
+		// A yaw just under 360 degrees still faces front.
+		Game.Obj("InvisibleBlock").transform.localRotation = Quaternion.Euler(0, -0.5f, 0);
+		Game.Drag("BlockC", 0, -1);
+		Game.Drag("BlockC", 1, 0);
+		Assert.Equal(new Vector3(1.5f, 0.5f, 0.5f), At("BlockC"));
+		Assert.Equal(UnityEngine.Rendering.ShadowCastingMode.Off, shadow.shadowCastingMode);
 	}
 
 	[Fact]

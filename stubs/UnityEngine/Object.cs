@@ -17,6 +17,9 @@ namespace UnityEngine {
 		/// <summary>A destroyed or missing object is false.</summary>
 		public static implicit operator bool(Object o) => o is not null && !o.destroyed;
 
+		/// <summary>Marks an object, such as a texture, destroyed; it is false from then on.</summary>
+		public static void Destroy(Object o) { if (o is not null) o.destroyed = true; }
+
 		/// <summary>Clones a game object with its children and components under parent.</summary>
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object {
 			GameObject clone = Clone((original as GameObject) ?? ((Component)(object)original).gameObject, parent);

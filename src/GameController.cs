@@ -249,9 +249,9 @@ public class GameController : MonoBehaviour {
 		void UpdateCameraOnTouchMove() {
 			// verify if deadzone has been passed
 			if(_deadZoneLock) {
-				Vector3 disppl = (Input.mousePosition - _touchPoint);
+				Vector3 displacement = (Input.mousePosition - _touchPoint);
 				float shorterSide = Mathf.Min(Screen.width, Screen.height);
-				float longerDistance = Mathf.Max(Mathf.Abs(disppl.x), Mathf.Abs(disppl.y));
+				float longerDistance = Mathf.Max(Mathf.Abs(displacement.x), Mathf.Abs(displacement.y));
 				float displPercent = longerDistance / shorterSide;
 				if(displPercent > GameValue.cameraDeadZone)
 				{

@@ -31,10 +31,10 @@ public class InvisibleTrigger : MonoBehaviour {
     private void OnTriggerEnter(Collider other) {
 
         //부모의 회전도를 구한다. 
-        float radian = transform.rotation.eulerAngles.y / 90.0f;
+        float quarterTurns = transform.rotation.eulerAngles.y / 90.0f;
         // The y angle is counted in 90-degree steps and rounded: 0° and 360° give 0, 90° gives 1 and
         // 270° gives 3. Only 0 passes the check below.
-        int rotate = Mathf.RoundToInt(radian) % 4;
+        int rotate = Mathf.RoundToInt(quarterTurns) % 4;
 
         //회전이 없는 경우에만 대상을 검사한다. 
         //90도 단위로 회전하므로, 회전도 0에 해당하는 정면의 블럭만 그림자 판정을 함

@@ -20,11 +20,11 @@ public class LoadingImage : AnimatorBehaviour
     }
 
     public void LoadingCheck() {
-        StartCoroutine(SomeDelay());
+        StartCoroutine(FadeOutAfterDelay());
     }
 
 
-    IEnumerator SomeDelay() {
+    IEnumerator FadeOutAfterDelay() {
         yield return new WaitForSeconds(2.0f);
         // Waits 2 seconds, then fades out over 0.6 seconds.
         StartCoroutine(ManualFadeOut(0.6f));

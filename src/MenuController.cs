@@ -348,15 +348,15 @@ public class MenuController : MonoBehaviour, StoreManagerListener {
     /// </summary>
     public void ShareScreenshoot() {
         //새로운 텍스쳐를 생성
-        var Screenshot = new Texture2D(Screen.width, Screen.height);
+        var screenshot = new Texture2D(Screen.width, Screen.height);
 
         //화면에 정보를 보여진 영역 기준으로 복사함
-        Screenshot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
-        Screenshot.Apply();
+        screenshot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+        screenshot.Apply();
 
         // The texture is the size of the screen.
-        OpenShareDialog(Application.productName, GameValue.shareMessage, Screenshot);
-        Destroy(Screenshot);
+        OpenShareDialog(Application.productName, GameValue.shareMessage, screenshot);
+        Destroy(screenshot);
     }
 
 }

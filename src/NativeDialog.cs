@@ -34,8 +34,8 @@ public class NativeDialog {
     public void init() {
         // The dialog is created only here. SetUrlString must be called before init for the URL to
         // be passed on.
-        var _dialog = AndroidDialog.Create( title, message, yesButton, noButton);
-        _dialog.urlString = this.urlString;
+        var dialog = AndroidDialog.Create( title, message, yesButton, noButton);
+        dialog.urlString = this.urlString;
         
     }
 }

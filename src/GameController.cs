@@ -157,7 +157,6 @@ public class GameController : MonoBehaviour {
 					Vector3 gridTouchPosition = _controller._gridTouch.transform.position;
 					_controller._gridTouch.transform.position = new Vector3(gridTouchPosition.x, hit.y, gridTouchPosition.z);
 
-                    Vector3 blockLocalHitPoint = _controller._blockSelected.gameObject.transform.InverseTransformPoint(hit);
                     _touchPoint = (hit - _controller._blockSelected.gameObject.transform.position);
 
                     _controller._blockSelected.SetSelected(true);

@@ -42,8 +42,8 @@ public class GameMenuController : MenuController {
 		_levelText.text = _curentChapter + " Level " + _curentLevel;
 
 		var coinValue = PlayerPrefs.GetInt("UmbraCoin");
-		_coinsResizerText.text = string.Empty + coinValue;
-		_coinsText.text = string.Empty + coinValue;
+		_coinsResizerText.text = "" + coinValue;
+		_coinsText.text = "" + coinValue;
 
         _gameController = GameObject.Find(GameValue.gameController).GetComponent<GameController>();
 		_animator = gameObject.GetComponent<Animator>();
@@ -169,8 +169,8 @@ public class GameMenuController : MenuController {
 		PlayerPrefs.SetInt("UmbraCoin", coin);
 		PlayerPrefs.Save();
 
-		_coinsResizerText.text = string.Empty + coin;
-		_coinsText.text = string.Empty + coin;
+		_coinsResizerText.text = "" + coin;
+		_coinsText.text = "" + coin;
 
 		// The hints panel animation plays only on the first purchase; later purchases reveal one
 		// more hint in the open panel.
@@ -254,12 +254,10 @@ public class GameMenuController : MenuController {
 		coinValue += bonus;
 		PlayerPrefs.SetInt("UmbraCoin", coinValue);
 		PlayerPrefs.Save();
-		_coinsResizerText.text = string.Empty + coinValue;
-		_coinsText.text = string.Empty + coinValue;
+		_coinsResizerText.text = "" + coinValue;
+		_coinsText.text = "" + coinValue;
 		
-		string str = _endLevelCoinText.text;
-		str = str.Replace("XX", bonus.ToString());
-		_endLevelCoinText.text = str;
+		_endLevelCoinText.text = _endLevelCoinText.text.Replace("XX", bonus.ToString());
 
 		// StateGameEnd runs only on the next Update, so the solved flag and unlocks are written
 		// after the coins above.
@@ -358,8 +356,8 @@ public class GameMenuController : MenuController {
 				coinValue += GameValue.adsCoinPrize;
 				PlayerPrefs.SetInt("UmbraCoin", coinValue);
 				PlayerPrefs.Save();
-				_coinsResizerText.text = string.Empty + coinValue;
-				_coinsText.text = string.Empty + coinValue;
+				_coinsResizerText.text = "" + coinValue;
+				_coinsText.text = "" + coinValue;
 
 				_videoAdsButton.SetActive(false);
 

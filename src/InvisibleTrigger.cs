@@ -59,8 +59,6 @@ public class InvisibleTrigger : MonoBehaviour {
     }
 
     private void OnTriggerStay(Collider other) {
-        var targetBlock = other.gameObject.GetComponentInParent<Block>();
-
 
     }
 

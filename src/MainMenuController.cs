@@ -58,10 +58,9 @@ public class MainMenuController : MenuController
 
         if ( !__lastState.Equals("") ) {
             //스테이지만 구해서 UI를 보여준다.
-            var sceneName = __lastState;
             // "Level0307" gives 307, so remain is 7 and stageNum is 3. The name must be "Level"
             // followed by digits only.
-            int levelCode = int.Parse(sceneName.Replace("Level", ""));
+            int levelCode = int.Parse(__lastState.Replace("Level", ""));
             int remain = levelCode % 100;
             int stageNum = (levelCode - remain) / 100;
 
@@ -187,8 +186,7 @@ public class MainMenuController : MenuController
         // Saved at once so the credited coins are kept even if the app closes right after.
         PlayerPrefs.Save();
 
-        string message = GameValue.buySuccessMessage;
-        _purchasePopupText.text = message.Replace("$$$", int.Parse(tokens[1]).ToString());
+        _purchasePopupText.text = GameValue.buySuccessMessage.Replace("$$$", int.Parse(tokens[1]).ToString());
         _animator.Play("Popup.ShopConfirmShow");
     }
 
@@ -248,10 +246,9 @@ public class MainMenuController : MenuController
         _chapterToUnlock = chapter;
 
         //코드를 문장에 넣는다.
-        string message = _unlockChapterPopupText.text;
         // The placeholder is replaced in the label itself, so later calls find the price already
         // in place.
-        _unlockChapterPopupText.text = message.Replace("XX", "" + GameValue.chapterUnlockCoinPrice);
+        _unlockChapterPopupText.text = _unlockChapterPopupText.text.Replace("XX", "" + GameValue.chapterUnlockCoinPrice);
     }
 
     /// <summary>

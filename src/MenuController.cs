@@ -265,7 +265,7 @@ public class MenuController : MonoBehaviour, StoreManagerListener {
     public void TouchEffect(GameObject sender ) {        
         if(_touchEffect ) {
             // The effect is made a child of the click canvas, at the sender's position.
-            var clone = (GameObject)Instantiate(_touchEffect, sender.transform.position, Quaternion.identity, _clickCanvas.transform);
+            var clone = Instantiate(_touchEffect, sender.transform.position, Quaternion.identity, _clickCanvas.transform);
             clone.SetActive(true);
         }
     }

@@ -31,15 +31,14 @@ public class LocalNotificationManager
 
     public static void EnableNotification() {
 
-        // IDs 1, 7 and 30 must match the ones cancelled in DisableNotification. The repeat
-        // interval 2592000 equals _30Days.
+        // IDs 1, 7 and 30 must match the ones cancelled in DisableNotification.
         if (__enable) {
             //Send a notification that will be displayed in 24 hours.
             LocalNotification.SendNotification(1, _1Day, Application.productName, GameValue.notificationMessage, new Color32(0x00, 0x00, 0x00, 255), true, true, true, "", LocalNotification.NotificationExecuteMode.Inexact);
             //Send another notification that will be show in 7 days.
             LocalNotification.SendNotification(7, _7Days, Application.productName, GameValue.notificationMessage, new Color32(0x00, 0x00, 0x00, 255), true, true, true, "", LocalNotification.NotificationExecuteMode.Inexact);
             //Send a repeated notification that will first show in 30 days and repeat in every 30 days.
-            LocalNotification.SendRepeatingNotification(30, 2592000, 2592000, Application.productName, GameValue.notificationMessage, new Color32(0x00, 0x00, 0x00, 255), true, true, true, "");
+            LocalNotification.SendRepeatingNotification(30, _30Days, _30Days, Application.productName, GameValue.notificationMessage, new Color32(0x00, 0x00, 0x00, 255), true, true, true, "");
         }
     }
 

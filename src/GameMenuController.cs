@@ -334,9 +334,9 @@ public class GameMenuController : MenuController {
 	private void UpdateBackKeyAction() {
 		if(Input.GetKeyDown(KeyCode.Escape) && _backKeyCallback != null) {
 			Debug.Log(_backKeyAction);
-			var tmp = _backKeyCallback;
+			var callback = _backKeyCallback;
 			_backKeyCallback = null;
-			tmp();
+			callback();
 			_backKeyAction = string.Empty;
 		}
 	}
